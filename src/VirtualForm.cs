@@ -5,6 +5,9 @@ using System.Web.UI.WebControls;
 using System.Security.Permissions;
 using System.Text;
 
+[assembly: WebResource("IxtaLio.Net.Examples.VirtualForm_Debug.js", "text/javascript")]
+[assembly: WebResource("IxtaLio.Net.Examples.VirtualForm_min.js", "text/javascript")]
+
 namespace IxtaLio.Net.Examples {
     /// <summary>
     ///   Form using javascript, not ASP.NET Form element (yet). Built for

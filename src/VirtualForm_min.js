@@ -1,0 +1,1 @@
+var IxtaLio=window.IxtaLio||{};IxtaLio.Net=IxtaLio.Net||{},IxtaLio.Net.Examples=IxtaLio.Net.Examples||{},IxtaLio.Net.Examples.VirtualForm=function(t,i){var a=$(t).closest("form").validate({onsubmit:!1});$("#"+i).off("click.VirtualForm").on("click.VirtualForm",function(i){var o=!0;$(t).find(":input").each(function(){o=a.element(this)&&o}),o||i.preventDefault()})};
