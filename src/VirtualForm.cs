@@ -58,8 +58,7 @@ namespace IxtaLio.Net.Examples {
                 } else {
                     // Only a case-insensitive "true" enables debug; any other stored text reads as
                     // false.
-                    bool useDebugBoolean = useDebugString.ToLower() == "true";
-                    return useDebugBoolean;
+                    return useDebugString.ToLower() == "true";
                 }
             }
 
